@@ -1,0 +1,64 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ActionScript : MonoBehaviour
+{
+    public Sprite spriteMoveForward;
+    public Sprite spriteMoveLeft;
+    public Sprite spriteMoveRight;
+    public Sprite spriteRotateLeft;
+    public Sprite spriteRotateRight;
+
+    Image image;
+
+
+    /// <summary>
+    /// Cached in Awake, not Start, so SetState or Hide called from other scripts' Start already
+    /// finds the image set.
+    /// </summary>
+    void Awake()
+    {   
+        image = GetComponent<Image>();
+    }
+
+    void Start()
+    {
+        image.sprite = spriteMoveForward;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    public void SetState(MovementCommand state)
+    {
+        // Re-enabling here undoes Hide; a command not listed below still shows the image with its
+        // previous sprite.
+        image.enabled = true;
+        switch (state)
+        {
+            case MovementCommand.MoveForward:
+                image.sprite = spriteMoveForward;
+                break;
+            case MovementCommand.MoveLeft:
+                image.sprite = spriteMoveLeft;
+                break;
+            case MovementCommand.MoveRight:
+                image.sprite = spriteMoveRight;
+                break;
+            case MovementCommand.RotateLeft:
+                image.sprite = spriteRotateLeft;
+                break;
+            case MovementCommand.RotateRight:
+                image.sprite = spriteRotateRight;
+                break;
+        }
+    }
+
+    public void Hide()
+    {
+        image.enabled = false;
+    }
+}

@@ -236,6 +236,7 @@ public class CommandSystem : MonoBehaviour
     /// </summary>
     public void EndGame(bool invaderWinner)
     {
+        gameState = GameState.End;
         FindObjectOfType<PostProcess>().TriggerClose();
         for (int i = 0; i < 6; i++)
         {

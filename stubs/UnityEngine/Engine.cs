@@ -23,15 +23,6 @@ namespace UnityEngine
             Input.held.Clear();
         }
 
-        internal static void Awake(Component c)
-        {
-            if (c is MonoBehaviour b && !b.awoken)
-            {
-                b.awoken = true;
-                b.Send("Awake");
-            }
-        }
-
         static IEnumerable<MonoBehaviour> Live()
         {
             return objects.Where(o => o.activeSelf).SelectMany(o => o.GetComponents<MonoBehaviour>()).Where(b => b.enabled && b.gameObject.activeSelf);

@@ -45,8 +45,8 @@ namespace UnityEngine
                 transform = t;
             }
             components.Add(c);
-            if (activeSelf)
-                Engine.Awake(c);
+            if (activeSelf && c is MonoBehaviour b)
+                b.Send("Awake");
             return c;
         }
 
@@ -63,8 +63,6 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             activeSelf = value;
-            if (value)
-                components.ForEach(Engine.Awake);
         }
     }
 
@@ -83,7 +81,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        internal bool awoken, started;
+        internal bool started;
 
         /// <summary>
         /// Calls one of the script's message methods, private ones too, when the script has it.

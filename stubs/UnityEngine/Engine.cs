@@ -23,9 +23,17 @@ namespace UnityEngine
             Input.held.Clear();
         }
 
+        /// <summary>
+        /// The components of type T on the objects that are active when each is reached.
+        /// </summary>
+        internal static IEnumerable<T> Active<T>()
+        {
+            return objects.Where(o => o.activeSelf).SelectMany(o => o.GetComponents<T>());
+        }
+
         static IEnumerable<MonoBehaviour> Live()
         {
-            return objects.Where(o => o.activeSelf).SelectMany(o => o.GetComponents<MonoBehaviour>()).Where(b => b.enabled && b.gameObject.activeSelf);
+            return Active<MonoBehaviour>().Where(b => b.enabled && b.gameObject.activeSelf);
         }
 
         /// <summary>
@@ -52,7 +60,7 @@ namespace UnityEngine
         /// </summary>
         static void Contacts()
         {
-            var boxes = objects.Where(o => o.activeSelf).SelectMany(o => o.GetComponents<BoxCollider2D>()).Where(c => c.enabled).ToList();
+            var boxes = Active<BoxCollider2D>().Where(c => c.enabled).ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
             var began = new List<(Collider2D a, Collider2D b)>();
             for (int i = 0; i < boxes.Count; i++)

@@ -14,7 +14,7 @@ namespace UnityEngine
         /// </summary>
         public static T FindObjectOfType<T>() where T : Object
         {
-            return Engine.objects.Where(o => o.activeSelf).SelectMany(o => o.GetComponents<T>()).FirstOrDefault();
+            return Engine.Active<T>().FirstOrDefault();
         }
     }
 

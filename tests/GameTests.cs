@@ -28,6 +28,7 @@ public class GameTests
     string Lights() => string.Concat(cs.lights.Select(l => l.GetComponent<Image>().sprite.name[0]));
     AudioSource Hum => cs.GetComponent<Hummer>().sample;
     Material Picture => cs.GetComponent<Hummer>().pp.mat;
+    float TimerHeight => UnityEngine.Object.FindObjectOfType<TimerBar>().GetComponent<RectTransform>().rect.height;
     const string Hidden = "hidden hidden hidden hidden hidden hidden";
 
     void Deal(params MovementCommand[] orders)
@@ -48,7 +49,7 @@ public class GameTests
             Program.Play("0.0167");
         Assert.False(cs.player0.gameObject.activeSelf);
         Assert.False(cs.player1.gameObject.activeSelf);
-        float timer = UnityEngine.Object.FindObjectOfType<TimerBar>().GetComponent<RectTransform>().rect.height;
+        float timer = TimerHeight;
         Program.Play("0.4");
         Assert.False(winner.GetComponent<Text>().enabled);
         Program.Play("0.15");
@@ -59,7 +60,7 @@ public class GameTests
         Assert.Equal(Hidden, Icons());
         Assert.All(cs.GetComponents<AudioSource>(), a => Assert.False(a.isPlaying));
         Assert.Equal(0, cs.WarningClip.volume);
-        Assert.Equal(timer, UnityEngine.Object.FindObjectOfType<TimerBar>().GetComponent<RectTransform>().rect.height);
+        Assert.Equal(timer, TimerHeight);
     }
 
     [Fact]
@@ -145,9 +146,9 @@ public class GameTests
         TimerBar bar = UnityEngine.Object.FindObjectOfType<TimerBar>();
         bar.SetProgress(0.5f);
         bar.SetProgressUp(0.25f);
-        Assert.Equal(150, bar.GetComponent<RectTransform>().rect.height);
+        Assert.Equal(150, TimerHeight);
         bar.SetProgressUp(0.75f);
-        Assert.Equal(225, bar.GetComponent<RectTransform>().rect.height);
+        Assert.Equal(225, TimerHeight);
     }
 
     [Fact]

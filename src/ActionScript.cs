@@ -13,17 +13,17 @@ public class ActionScript : MonoBehaviour
 
 
     /// <summary>
-    /// Cached in Awake, not Start, so SetState or Hide called from other scripts' Start already
-    /// finds the image set.
+    /// Cached and given its first sprite in Awake, not Start, so SetState or Hide called from other
+    /// scripts' Start already finds the image set and is not overwritten.
     /// </summary>
     void Awake()
     {   
         image = GetComponent<Image>();
+        image.sprite = spriteMoveForward;
     }
 
     void Start()
     {
-        image.sprite = spriteMoveForward;
     }
 
     // Update is called once per frame

@@ -71,33 +71,15 @@ public class Program
     }
 
     /// <summary>
-    /// Begins a fresh scene and builds the game in it. The icons and lights are made before the
-    /// command system, so they start first and each slot keeps the order dealt into it.
+    /// Begins a fresh scene and builds the game in it.
     /// </summary>
     public static CommandSystem Build()
     {
         Engine.NewScene();
         RectTransform panel = Add<RectTransform>("Panel", new Vector2(0, 0));
         panel.gameObject.AddComponent<ScreenShake>();
-        var orders = Enum.GetValues<MovementCommand>().ToDictionary(c => c, c => new Sprite { name = c.ToString() });
-        Sprite off = new Sprite { name = "off" }, red = new Sprite { name = "red" }, green = new Sprite { name = "green" };
         var actionIcons = new ActionScript[6];
         var lights = new LightScript[6];
-        for (int i = 0; i < 6; i++)
-        {
-            Image icon = Add<Image>("Icon" + i, new Vector2(0, 0));
-            actionIcons[i] = icon.gameObject.AddComponent<ActionScript>();
-            actionIcons[i].spriteMoveForward = orders[MovementCommand.MoveForward];
-            actionIcons[i].spriteMoveLeft = orders[MovementCommand.MoveLeft];
-            actionIcons[i].spriteMoveRight = orders[MovementCommand.MoveRight];
-            actionIcons[i].spriteRotateLeft = orders[MovementCommand.RotateLeft];
-            actionIcons[i].spriteRotateRight = orders[MovementCommand.RotateRight];
-            Image light = Add<Image>("Light" + i, new Vector2(0, 0));
-            lights[i] = light.gameObject.AddComponent<LightScript>();
-            lights[i].sprite_off = off;
-            lights[i].sprite_red = red;
-            lights[i].sprite_green = green;
-        }
         RectTransform bar = Add<RectTransform>("TimerBar", new Vector2(0, 0));
         bar.sizeDelta = new Vector2(20, 300);
         bar.gameObject.AddComponent<TimerBar>();
@@ -125,6 +107,23 @@ public class Program
         goal.gameObject.tag = "EndGameTrigger";
         goal.size = new Vector2(1, 16);
         goal.isTrigger = true;
+        var orders = Enum.GetValues<MovementCommand>().ToDictionary(c => c, c => new Sprite { name = c.ToString() });
+        Sprite off = new Sprite { name = "off" }, red = new Sprite { name = "red" }, green = new Sprite { name = "green" };
+        for (int i = 0; i < 6; i++)
+        {
+            Image icon = Add<Image>("Icon" + i, new Vector2(0, 0));
+            actionIcons[i] = icon.gameObject.AddComponent<ActionScript>();
+            actionIcons[i].spriteMoveForward = orders[MovementCommand.MoveForward];
+            actionIcons[i].spriteMoveLeft = orders[MovementCommand.MoveLeft];
+            actionIcons[i].spriteMoveRight = orders[MovementCommand.MoveRight];
+            actionIcons[i].spriteRotateLeft = orders[MovementCommand.RotateLeft];
+            actionIcons[i].spriteRotateRight = orders[MovementCommand.RotateRight];
+            Image light = Add<Image>("Light" + i, new Vector2(0, 0));
+            lights[i] = light.gameObject.AddComponent<LightScript>();
+            lights[i].sprite_off = off;
+            lights[i].sprite_red = red;
+            lights[i].sprite_green = green;
+        }
         return commandSystem;
     }
 

@@ -187,10 +187,10 @@ public class CommandSystem : MonoBehaviour
             FindObjectOfType<TimerBar>().SetProgress(countdown / timePerRound);
             // Stays true only if all six slots are claimed, which ends input early without waiting
             // for the timer.
-            bool area51toearth = true;
+            bool allClaimed = true;
             for (int i = 0; i < 6; i++)
-                area51toearth &= claimed[i];
-            if(countdown < 0 || area51toearth)
+                allClaimed &= claimed[i];
+            if(countdown < 0 || allClaimed)
             {
                 // Reuses the countdown as the minimum execute time, so the bar refills over one
                 // second even if moves finish sooner.

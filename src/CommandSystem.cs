@@ -158,26 +158,26 @@ public class CommandSystem : MonoBehaviour
             // player.
             float p0dpad = Input.GetAxis("DpadVert0");
             float p1dpad = Input.GetAxis("DpadVert1");
-            bool UpInput = p0dpad > 0 && p0Commands.Count < 3;
-            bool DownInput = p0dpad < 0 && p0Commands.Count < 3;
+            bool UpInputP0 = p0dpad > 0 && p0Commands.Count < 3;
+            bool DownInputP0 = p0dpad < 0 && p0Commands.Count < 3;
             bool UpInputP1 = p1dpad > 0 && p1Commands.Count < 3;
             bool DownInputP1 = p1dpad < 0 && p1Commands.Count < 3;
-            if (UpInput || DownInput || UpInputP1 || DownInputP1)
+            if (UpInputP0 || DownInputP0 || UpInputP1 || DownInputP1)
                 hummer.Bump();
             if (!claimed[4])
             {
-                if (UpInput && UpInputP1) 
-                    Choose(ref UpInput, ref UpInputP1);
-                if (UpInput)
+                if (UpInputP0 && UpInputP1) 
+                    Choose(ref UpInputP0, ref UpInputP1);
+                if (UpInputP0)
                     ClaimP0(4);
                 if(UpInputP1)
                     ClaimP1(4);
             }
             if (!claimed[5])
             {
-                if (DownInput && DownInputP1)
-                    Choose(ref DownInput, ref DownInputP1);
-                if (DownInput)
+                if (DownInputP0 && DownInputP1)
+                    Choose(ref DownInputP0, ref DownInputP1);
+                if (DownInputP0)
                     ClaimP0(5);
                 if (DownInputP1)
                     ClaimP1(5);

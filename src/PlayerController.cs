@@ -119,7 +119,7 @@ public class PlayerController : MonoBehaviour
         Debug.Log("Boom");
     }
 
-    class PersonalizedCommmand
+    class PersonalizedCommand
     {
         public MovementCommand type;
         public Vector2 targetPosition;
@@ -129,9 +129,9 @@ public class PlayerController : MonoBehaviour
     float t = 0;
     Vector2 lastPos;
     Quaternion lastRotation;
-    PersonalizedCommmand m_currentCommand = null;
+    PersonalizedCommand m_currentCommand = null;
 
-    List<PersonalizedCommmand> m_commands = new List<PersonalizedCommmand>();
+    List<PersonalizedCommand> m_commands = new List<PersonalizedCommand>();
 
     /// <summary>
     /// Ease-out curve: 0 at x=0, 1 at x=1 with zero slope at the end, e.g. x=0.5 gives 0.75.
@@ -250,7 +250,7 @@ public class PlayerController : MonoBehaviour
             // Respect/OOB
             runningPos = new Vector2(Mathf.Clamp(runningPos.x, -12, 12), Mathf.Clamp(runningPos.y, -8, 8));
 
-            PersonalizedCommmand pc = new PersonalizedCommmand();
+            PersonalizedCommand pc = new PersonalizedCommand();
             pc.type = c;
             pc.targetPosition = runningPos;
             pc.targetDir = runningDir;

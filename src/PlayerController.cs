@@ -136,7 +136,7 @@ public class PlayerController : MonoBehaviour
     /// <summary>
     /// Ease-out curve: 0 at x=0, 1 at x=1 with zero slope at the end, e.g. x=0.5 gives 0.75.
     /// </summary>
-    float Smoot(float x)
+    float Smooth(float x)
     {
         return 1 - (x - 1) * (x - 1);
     }
@@ -160,27 +160,27 @@ public class PlayerController : MonoBehaviour
             {
                 case MovementCommand.MoveForward:
                     {
-                        transform.position = Vector2.Lerp(lastPos, m_currentCommand.targetPosition, Smoot(t * 2.0f));
+                        transform.position = Vector2.Lerp(lastPos, m_currentCommand.targetPosition, Smooth(t * 2.0f));
                         break;
                     }
                 case MovementCommand.MoveLeft:
                     {
-                        transform.position = Vector2.Lerp(lastPos, m_currentCommand.targetPosition, Smoot(t * 2.0f));
+                        transform.position = Vector2.Lerp(lastPos, m_currentCommand.targetPosition, Smooth(t * 2.0f));
                         break;
                     }
                 case MovementCommand.MoveRight:
                     {
-                        transform.position = Vector2.Lerp(lastPos, m_currentCommand.targetPosition, Smoot(t * 2.0f));
+                        transform.position = Vector2.Lerp(lastPos, m_currentCommand.targetPosition, Smooth(t * 2.0f));
                         break;
                     }
                 case MovementCommand.RotateLeft:
                     {
-                        transform.rotation = Quaternion.Slerp(lastRotation, DirToQuat(m_currentCommand.targetDir), Smoot(t * 2.0f));
+                        transform.rotation = Quaternion.Slerp(lastRotation, DirToQuat(m_currentCommand.targetDir), Smooth(t * 2.0f));
                         break;
                     }
                 case MovementCommand.RotateRight:
                     {
-                        transform.rotation = Quaternion.Slerp(lastRotation, DirToQuat(m_currentCommand.targetDir), Smoot(t * 2.0f));
+                        transform.rotation = Quaternion.Slerp(lastRotation, DirToQuat(m_currentCommand.targetDir), Smooth(t * 2.0f));
                         break;
                     }
             }

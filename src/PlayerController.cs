@@ -111,8 +111,8 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     private void OnCollisionEnter2D(Collision2D collision)
     {
-        PlayerController collplay = collision.gameObject.GetComponent<PlayerController>();
-        if (collplay == null)
+        PlayerController otherPlayer = collision.gameObject.GetComponent<PlayerController>();
+        if (otherPlayer == null)
             return;
 
         FindObjectOfType<CommandSystem>().EndGame(false);

@@ -226,14 +226,12 @@ public class PlayerController : MonoBehaviour
                 // Side moves strafe sideways relative to the facing without changing it.
                 case MovementCommand.MoveLeft:
                     {
-                        Dir dsomething = RotateLeft(runningDir);
-                        runningPos += DirToNormal(dsomething) * 2;
+                        runningPos += DirToNormal(RotateLeft(runningDir)) * 2;
                         break;
                     }
                 case MovementCommand.MoveRight:
                     {
-                        Dir dsomething = RotateRight(runningDir);
-                        runningPos += DirToNormal(dsomething) * 2;
+                        runningPos += DirToNormal(RotateRight(runningDir)) * 2;
                         break;
                     }
                 case MovementCommand.RotateRight:

@@ -49,8 +49,7 @@ public class CommandSystem : MonoBehaviour
     /// </summary>
     MovementCommand RandomCommand()
     {
-        int i = Random.Range(0, 5);
-        switch (i)
+        switch (Random.Range(0, 5))
         {
             case 0:
                 return MovementCommand.MoveForward;
@@ -248,8 +247,7 @@ public class CommandSystem : MonoBehaviour
         player1.enabled = false;
         player1.gameObject.SetActive(false);
         // Only silences AudioSources on this object, such as the hum and warning clips.
-        var audios = GetComponents<AudioSource>();
-        foreach(var a in audios)
+        foreach(var a in GetComponents<AudioSource>())
         {
             a.Stop();
             a.volume = 0;

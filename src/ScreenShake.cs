@@ -24,8 +24,7 @@ public class ScreenShake : MonoBehaviour
     void Update()
     {
 
-        Quaternion q = Quaternion.Euler(0, 0, Random.Range(-shake, shake));
-        rt.rotation = q;
+        rt.rotation = Quaternion.Euler(0, 0, Random.Range(-shake, shake));
         // Falls off at 5 per second, so a full shake lasts 0.2 s; tilt is up to one degree and
         // offset up to ten units.
         shake = Mathf.Max(0.0f, shake - Time.deltaTime * 5);

@@ -22,10 +22,6 @@ public class ActionScript : MonoBehaviour
         image.sprite = spriteMoveForward;
     }
 
-    void Start()
-    {
-    }
-
     // Update is called once per frame
     void Update()
     {
